@@ -82,4 +82,50 @@ namespace LorbeBex.DAL
         public string Message { get; set; }
         public long CartId { get; set; }
     }
+
+    /// <summary>
+    /// One product of a new cart, with the add-on items chosen for it.
+    /// </summary>
+    public class DAL_CartItemReq
+    {
+        public int ProductId { get; set; }
+        public int Quantity { get; set; }
+        public decimal UnitPrice { get; set; }
+        public List<DAL_CartAddOnItemReq> AddOnItems { get; set; }
+    }
+
+    /// <summary>
+    /// One product of an updated cart. Products left out of the request are removed from the cart.
+    /// </summary>
+    public class DAL_UpdateCartItemReq
+    {
+        public int ProductId { get; set; }
+        public int Quantity { get; set; }
+        public decimal UnitPrice { get; set; }
+        public decimal? TotalPrice { get; set; }
+        public List<DAL_CartAddOnItemReq> AddOnItems { get; set; }
+    }
+
+    public class DAL_CartAddOnItemReq
+    {
+        public int AddOnItemId { get; set; }
+        public int Quantity { get; set; }
+        public decimal UnitPrice { get; set; }
+        public decimal? TotalPrice { get; set; }
+    }
+
+    /// <summary>
+    /// Active cart item with its product's name and its active add-ons.
+    /// </summary>
+    public class GetCartItemResp
+    {
+        public long CartItemId { get; set; }
+        public int ProductId { get; set; }
+        public string ProductName { get; set; }
+        public bool IsVeg { get; set; }
+        public int Quantity { get; set; }
+        public decimal UnitPrice { get; set; }
+        public decimal? TotalPrice { get; set; }
+        public List<GetCartAddOnItemResp> AddOnItems { get; set; }
+    }
 }

@@ -55,4 +55,17 @@ namespace LorbeBex.DAL
         public bool IsVeg { get; set; }
 
     }
+
+    /// <summary>
+    /// Ordered product line with the add-ons chosen for it.
+    /// </summary>
+    public class GetOrderProduct
+    {
+        public long ProductId { get; set; }
+        public string ProductName { get; set; }
+        public decimal ProductPrice { get; set; }
+        public int Quantity { get; set; }
+        public bool IsVeg { get; set; }
+        public List<GetProductAddOn> GetProductAddOns { get; set; }
+    }
 }

@@ -1,0 +1,9 @@
+namespace LorbeBex.DAL
+{
+    /// <summary>
+    /// RPResponse table entity. No call of the data layer reads it, so it stays out of the model.
+    /// </summary>
+    public class tbl_FN_RPResponse
+    {
+    }
+}
