@@ -894,7 +894,7 @@ namespace LorbeBex.DAL
                                             GetProductAddOns = (from a in context.tbl_FN_OrderAddons
                                                                 join addOn in context.tbl_FN_AddOnItem
                                                                     on a.AddOnItemId equals addOn.Id
-                                                                where a.OrderProductId == p.ProductId
+                                                                where a.OrderProductId == p.Id
                                                                       && a.OrderId == o.Id
                                                                 select new GetProductAddOn
                                                                 {
