@@ -56,29 +56,36 @@ namespace SqlServer
         private static object Local(object value) => value is DateTime d ? DateTime.SpecifyKind(d, DateTimeKind.Unspecified) : value;
 
         /// <summary>
-        /// T-SQL to PostgreSQL, for what EF writes: quoting, literals, types, TOP, APPLY, inserts and deletes.
+        /// T-SQL to PostgreSQL, for what EF writes of this model: quoting, literals, bit, TOP, OUTER APPLY,
+        /// and inserts that read back their identity.
         /// </summary>
-        public static string Rewrite(string sql)
+        private static string Rewrite(string sql)
         {
             sql = Regex.Replace(sql, @"\[([^\]]*)\]", "\"$1\"");
             sql = Regex.Replace(sql, @"\bN'", "'");
             sql = Regex.Replace(sql, @"@(\d)", "@p$1");
             sql = Regex.Replace(sql, @"(?i)\bAS bit\)", "AS boolean)");
-            sql = Regex.Replace(sql, @"(?i)\bAS datetime2?(\(\d+\))?\)", "AS timestamp)");
             sql = Regex.Replace(sql, @"^INSERT """, "INSERT INTO \"");
             sql = Regex.Replace(sql, @"^DELETE """, "DELETE FROM \"");
             sql = Regex.Replace(sql, @"\s+SELECT (""\w+"")\s+FROM .*scope_identity\(\)", "\nRETURNING $1", RegexOptions.Singleline);
-            for (var top = Regex.Match(sql, @"SELECT TOP \((\d+)\) ", RegexOptions.RightToLeft); top.Success; top = Regex.Match(sql.Substring(0, top.Index), @"SELECT TOP \((\d+)\) ", RegexOptions.RightToLeft))
+
+            // SELECT TOP (n) ... becomes SELECT ... LIMIT n at the end of its sub-query, last one first.
+            var tops = Regex.Matches(sql, @"SELECT TOP \((\d+)\) ");
+            for (var i = tops.Count - 1; i >= 0; i--)
             {
+                var top = tops[i];
                 var end = EndOfGroup(sql, top.Index);
-                sql = sql.Substring(0, top.Index) + "SELECT " + sql.Substring(top.Index + top.Length, end - top.Index - top.Length) + " LIMIT " + top.Groups[1].Value + sql.Substring(end);
+                sql = sql.Substring(0, top.Index) + "SELECT " + sql.Substring(top.Index + top.Length, end - top.Index - top.Length)
+                    + " LIMIT " + top.Groups[1].Value + sql.Substring(end);
             }
-            sql = Regex.Replace(sql, @"CROSS APPLY", "CROSS JOIN LATERAL");
+
+            // OUTER APPLY (...) AS "a" becomes LEFT JOIN LATERAL (...) AS "a" ON TRUE.
             for (var apply = Regex.Match(sql, @"OUTER APPLY\s+\("); apply.Success; apply = Regex.Match(sql, @"OUTER APPLY\s+\("))
             {
-                var alias = Regex.Match(sql.Substring(EndOfGroup(sql, apply.Index + apply.Length)), @"^\)\s+AS\s+""\w+""");
-                var end = EndOfGroup(sql, apply.Index + apply.Length) + alias.Length;
-                sql = sql.Substring(0, apply.Index) + "LEFT JOIN LATERAL (" + sql.Substring(apply.Index + apply.Length, end - apply.Index - apply.Length) + " ON TRUE" + sql.Substring(end);
+                var close = EndOfGroup(sql, apply.Index + apply.Length);
+                var end = close + Regex.Match(sql.Substring(close), @"^\)\s+AS\s+""\w+""").Length;
+                sql = sql.Substring(0, apply.Index) + "LEFT JOIN LATERAL (" + sql.Substring(apply.Index + apply.Length, end - apply.Index - apply.Length)
+                    + " ON TRUE" + sql.Substring(end);
             }
             return sql;
         }

@@ -26,30 +26,28 @@ namespace System.Data.SqlClient
     public class SqlParameter
     {
         /// <summary>
-        /// PostgreSQL takes the type from Value, so SqlDbType is kept only as given.
+        /// PostgreSQL takes the parameter's type from its Value, so dbType is not needed.
         /// </summary>
         public SqlParameter(string parameterName, SqlDbType dbType)
         {
             ParameterName = parameterName;
-            SqlDbType = dbType;
         }
 
         public string ParameterName { get; set; }
-        public SqlDbType SqlDbType { get; set; }
         public object Value { get; set; }
     }
 
     public class SqlCommand : IDisposable
     {
+        private readonly string _commandText;
         private readonly SqlConnection _connection;
 
         public SqlCommand(string commandText, SqlConnection connection)
         {
-            CommandText = commandText;
+            _commandText = commandText;
             _connection = connection;
         }
 
-        public string CommandText { get; set; }
         public CommandType CommandType { get; set; }
         public List<SqlParameter> Parameters { get; } = new List<SqlParameter>();
 
@@ -60,8 +58,8 @@ namespace System.Data.SqlClient
         {
             var names = Parameters.Select(p => p.ParameterName.TrimStart('@')).ToList();
             var text = CommandType == CommandType.StoredProcedure
-                ? "SELECT * FROM \"" + CommandText.Trim('[', ']') + "\"(" + string.Join(", ", names.Select(n => n + " => @" + n)) + ")"
-                : CommandText;
+                ? "SELECT * FROM \"" + _commandText.Trim('[', ']') + "\"(" + string.Join(", ", names.Select(n => n + " => @" + n)) + ")"
+                : _commandText;
             var command = new NpgsqlCommand(text, _connection.Connection);
             for (int i = 0; i < names.Count; i++)
             {
