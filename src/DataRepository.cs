@@ -179,6 +179,10 @@ namespace LorbeBex.DAL
                                 .ToList();
 
             var properties = typeof(T).GetProperties();
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
             var row = dt.Rows[0]; // Get first row only
             var obj = Activator.CreateInstance<T>();
 
@@ -196,7 +200,7 @@ namespace LorbeBex.DAL
 
         //------------------------------------------------- Common Stored Procedure Calls --------------------------------------------//
 
-        private static readonly Random _random = new Random(Environment.TickCount);
+        private static readonly Random _random = Random.Shared;
 
         public static string RandomString(int length)
         {
@@ -1050,23 +1054,22 @@ namespace LorbeBex.DAL
                                          .AddMonths(-4); // Start of the month
 
                 var endOfCurrentMonth = new DateTime(today.Year, today.Month, 1)
-                                            .AddMonths(1)
-                                            .AddDays(-1); // End of current month
+                                            .AddMonths(1); // End of current month (exclusive)
 
                 var totalDineInCompletedOrders = context.tbl_FN_Order
-                    .Where(o => o.OrderDate >= fourMonthsAgo && o.OrderDate <= endOfCurrentMonth && o.TypeId == 1 && o.Status == "Completed")
+                    .Where(o => o.OrderDate >= fourMonthsAgo && o.OrderDate < endOfCurrentMonth && o.TypeId == 1 && o.Status == "Completed")
                     .ToList();
 
                 var totalDineIn = totalDineInCompletedOrders.Count;
 
                 var monthWiseRevenue = totalDineInCompletedOrders
                    .GroupBy(o => new { o.OrderDate.Year, o.OrderDate.Month })
+                   .OrderByDescending(g => g.Key.Year).ThenByDescending(g => g.Key.Month)
                    .Select(g => new Month
                    {
                        MonthName = new DateTime(g.Key.Year, g.Key.Month, 1).ToString("MMMM yyyy"),
                        Revenue = g.Sum(o => o.tbl_FN_OrderPayment.Sum(p => p.TransAmount))
                    })
-                   .OrderByDescending(m => m.MonthName)
                    .ToList();
 
                 var response = new DAL_GetRevenueResp
@@ -1253,7 +1256,7 @@ namespace LorbeBex.DAL
                                 {
                                     CartAddOnItemId = ai.Id,
                                     AddOnItemId = (int)ai.AddOnItemId,
-                                    IsVeg = ci.tbl_FN_Products.IsVeg,
+                                    IsVeg = ai.tbl_FN_AddOnItem.IsVeg,
                                     CartAddOnItemName = ai.tbl_FN_AddOnItem.Name,
                                     Quantity = ai.Quantity,
                                     UnitPrice = ai.UnitPrice,
@@ -1397,8 +1400,9 @@ namespace LorbeBex.DAL
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Log.Error("DAL_UpdateCart : Exception", ex);
                 return -1;
             }
         }

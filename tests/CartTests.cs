@@ -24,13 +24,13 @@ namespace LorbeBex.DAL.Tests
         }
 
         /// <summary>
-        /// A cart of two products, the second with two add-ons.
+        /// A cart of two products, the second with two add-ons, of which the second isn't veg.
         /// </summary>
         private (long CartId, tbl_FN_Products First, tbl_FN_Products Second, tbl_FN_AddOnItem[] AddOns) AddCart(int customerId)
         {
             var first = Seed.Product(100);
             var second = Seed.Product(60);
-            var addOns = new[] { Seed.AddOn(15), Seed.AddOn(25), Seed.AddOn(35) };
+            var addOns = new[] { Seed.AddOn(15), Seed.AddOn(25, isVeg: false), Seed.AddOn(35) };
             var response = _repository.AddCart(new DAL_AddCartReq
             {
                 CustomerId = customerId, OrgId = 1, TotalAmount = 320,
@@ -62,8 +62,8 @@ namespace LorbeBex.DAL.Tests
             Assert.Equal((first.Name, 1, 100m), (one.ProductName, one.Quantity, one.UnitPrice));
             Assert.Empty(one.AddOnItems);
             var two = cart.CartItems.Single(i => i.ProductId == second.Id);
-            Assert.Equal(new[] { (addOns[0].Name, 15m, 2), (addOns[1].Name, 25m, 2) },
-                two.AddOnItems.OrderBy(a => a.UnitPrice).Select(a => (a.CartAddOnItemName, a.UnitPrice, a.Quantity)));
+            Assert.Equal(new[] { (addOns[0].Name, 15m, 2, true), (addOns[1].Name, 25m, 2, false) },
+                two.AddOnItems.OrderBy(a => a.UnitPrice).Select(a => (a.CartAddOnItemName, a.UnitPrice, a.Quantity, a.IsVeg)));
         }
 
         [Fact]

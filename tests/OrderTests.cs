@@ -74,7 +74,7 @@ namespace LorbeBex.DAL.Tests
         }
 
         [Fact]
-        public void FectSingleRecord_maps_the_first_row_of_a_procedure_on_BakeryAppConn()
+        public void FectSingleRecord_maps_the_first_row_of_a_procedure_on_BakeryAppConn_or_answers_null()
         {
             var customer = Seed.Customer();
             var parameters = new List<SqlParameter>
@@ -89,6 +89,8 @@ namespace LorbeBex.DAL.Tests
 
             Assert.Equal(((long)customer.Id, 42.5m), (order.UserId, order.OrderAmount));
             Assert.True(order.OrderId > 0);
+            var none = new List<SqlParameter> { new SqlParameter("@flag", SqlDbType.Int) { Value = 2 }, new SqlParameter("@OrderId", SqlDbType.BigInt) { Value = -1L } };
+            Assert.Null(DataRepository.FectSingleRecord<DAL_OrderRespInfo>("[prc_FN_AddOrderDetails]", none));
         }
 
         [Fact]

@@ -40,7 +40,7 @@ namespace LorbeBex.DAL.Tests
             CategoryId = categoryId, Name = "Dosa " + Unique(), DisplayName = "Dosa", Description = "Crisp", Price = price, IsVeg = true, IsActive = isActive
         });
 
-        public static tbl_FN_AddOnItem AddOn(decimal price) => Add(new tbl_FN_AddOnItem { Name = "Chutney " + Unique(), Price = price, IsVeg = true });
+        public static tbl_FN_AddOnItem AddOn(decimal price, bool isVeg = true) => Add(new tbl_FN_AddOnItem { Name = "Chutney " + Unique(), Price = price, IsVeg = isVeg });
 
         public static tbl_FN_AdminLogin Admin(bool isActive = true) => Add(new tbl_FN_AdminLogin { MobileNo = "8" + Unique(), Password = "secret", IsActive = isActive });
     }
