@@ -174,15 +174,15 @@ namespace LorbeBex.DAL
 
         private static T FectSingleRecord<T>(DataTable dt) where T : class
         {
+            if (dt.Rows.Count == 0)
+            {
+                return null;
+            }
             var columnNames = dt.Columns.Cast<DataColumn>()
                                 .Select(c => c.ColumnName)
                                 .ToList();
 
             var properties = typeof(T).GetProperties();
-            if (dt.Rows.Count == 0)
-            {
-                return null;
-            }
             var row = dt.Rows[0]; // Get first row only
             var obj = Activator.CreateInstance<T>();
 
