@@ -8,7 +8,10 @@ if ! command -v pg_ctlcluster >/dev/null; then
 fi
 version=$(ls /usr/lib/postgresql | sort -n | tail -1)
 pg_lsclusters -h | grep -q "^$version main" || pg_createcluster "$version" main >/dev/null
-pg_lsclusters -h | grep -q "^$version main .* online" || pg_ctlcluster "$version" main start
+if ! pg_lsclusters -h | grep -q "^$version main .* online"; then
+    rm -f /var/run/postgresql/.s.PGSQL.5432.lock # left by a server that was killed, it blocks the start
+    pg_ctlcluster "$version" main start
+fi
 su postgres -c "PGOPTIONS=--client-min-messages=warning psql -q -v ON_ERROR_STOP=1" <<'SQL'
 DROP DATABASE IF EXISTS velrotodb WITH (FORCE);
 DROP ROLE IF EXISTS velroto;
