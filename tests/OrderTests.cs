@@ -89,7 +89,12 @@ namespace LorbeBex.DAL.Tests
 
             Assert.Equal(((long)customer.Id, 42.5m), (order.UserId, order.OrderAmount));
             Assert.True(order.OrderId > 0);
-            var none = new List<SqlParameter> { new SqlParameter("@flag", SqlDbType.Int) { Value = 2 }, new SqlParameter("@OrderId", SqlDbType.BigInt) { Value = -1L } };
+
+            var none = new List<SqlParameter>
+            {
+                new SqlParameter("@flag", SqlDbType.Int) { Value = 2 },
+                new SqlParameter("@OrderId", SqlDbType.BigInt) { Value = -1L }
+            };
             Assert.Null(DataRepository.FectSingleRecord<DAL_OrderRespInfo>("[prc_FN_AddOrderDetails]", none));
         }
 
