@@ -524,7 +524,7 @@ namespace LorbeBex.DAL
                                              Height = PI.Height ?? 0,
                                              Width = PI.Width ?? 0,
                                              IsCustomizable = P.IsCustomizable,
-                                             IsVeg = (bool)P.IsVeg
+                                             IsVeg = P.IsVeg
                                          });
 
 
@@ -557,7 +557,7 @@ namespace LorbeBex.DAL
                               Height = PI.Height ?? 0,
                               Width = PI.Width ?? 0,
                               IsCustomizable = P.IsCustomizable,
-                              IsVeg = (bool)P.IsVeg
+                              IsVeg = P.IsVeg
                           });
 
                 var result = query.FirstOrDefault();
@@ -681,7 +681,7 @@ namespace LorbeBex.DAL
                                 .OrderByDescending(o => o.OrderDate)
                                 .Select(o => new Order
                                 {
-                                    OrderId = (long)o.Id,
+                                    OrderId = o.Id,
                                     PayReferenceNo = context.tbl_FN_OrderPayment
                                                           .Where(p => p.OrderId == o.Id)
                                                           .Select(p => p.RefNo)
@@ -695,9 +695,9 @@ namespace LorbeBex.DAL
                                     OrderProducts = o.tbl_FN_OrderProducts
                                         .Select(p => new GetOrderProduct
                                         {
-                                            ProductId = (long)p.ProductId,
+                                            ProductId = p.ProductId,
                                             ProductName = p.tbl_FN_Products.Name,
-                                            ProductPrice = (decimal?)p.ProductPrice ?? 0,
+                                            ProductPrice = p.ProductPrice,
                                             Quantity = p.Quantity,
                                             IsVeg = p.tbl_FN_Products.IsVeg,
                                             GetProductAddOns = p.tbl_FN_OrderAddons
@@ -870,7 +870,7 @@ namespace LorbeBex.DAL
                                 .OrderByDescending(o => o.OrderDate)
                                 .Select(o => new Order
                                 {
-                                    OrderId = (long)o.Id,
+                                    OrderId = o.Id,
                                     PayReferenceNo = context.tbl_FN_OrderPayment
                                                           .Where(p => p.OrderId == o.Id)
                                                           .Select(p => p.RefNo)
@@ -890,9 +890,9 @@ namespace LorbeBex.DAL
                                         .Where(p => p.OrderId == o.Id)
                                         .Select(p => new GetOrderProduct
                                         {
-                                            ProductId = (long)p.ProductId,
+                                            ProductId = p.ProductId,
                                             ProductName = p.tbl_FN_Products.Name,
-                                            ProductPrice = (decimal?)p.ProductPrice ?? 0,
+                                            ProductPrice = p.ProductPrice,
                                             Quantity = p.Quantity,
                                             IsVeg = p.tbl_FN_Products.IsVeg,
                                             GetProductAddOns = (from a in context.tbl_FN_OrderAddons
@@ -905,7 +905,7 @@ namespace LorbeBex.DAL
                                                                     AddOnItem = a.AddOnItemId,
                                                                     AddOnItemName = addOn.Name,
                                                                     IsVeg = addOn.IsVeg,
-                                                                    Price = (decimal?)addOn.Price ?? 0
+                                                                    Price = addOn.Price
                                                                 }).ToList()
                                         }).ToList()
                                 })
@@ -1255,7 +1255,7 @@ namespace LorbeBex.DAL
                                 .Select(ai => new GetCartAddOnItemResp
                                 {
                                     CartAddOnItemId = ai.Id,
-                                    AddOnItemId = (int)ai.AddOnItemId,
+                                    AddOnItemId = ai.AddOnItemId,
                                     IsVeg = ai.tbl_FN_AddOnItem.IsVeg,
                                     CartAddOnItemName = ai.tbl_FN_AddOnItem.Name,
                                     Quantity = ai.Quantity,
