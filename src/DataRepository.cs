@@ -221,7 +221,6 @@ namespace LorbeBex.DAL
             try
             {
                 XmlSerializer ser = new XmlSerializer(obj.GetType());
-                string innerMessage = string.Empty;
 
                 using (MemoryStream memoryStream = new MemoryStream())
                 {
@@ -925,7 +924,6 @@ namespace LorbeBex.DAL
 
         public int AdminLogin(string UserName, string Password)
         {
-            string logRefNo = RandomString(10);
             using (velrotodbEntities context = new velrotodbEntities())
             {
                 var admin = context.tbl_FN_AdminLogin.FirstOrDefault(a => a.MobileNo == UserName && a.Password == Password && a.IsActive);
@@ -939,7 +937,6 @@ namespace LorbeBex.DAL
 
         public int UpdateOrderStatus(int AdminId, int OrderId, string OrderStatus)
         {
-            string logRefNo = RandomString(10);
             using (velrotodbEntities context = new velrotodbEntities())
             {
 
@@ -1089,7 +1086,6 @@ namespace LorbeBex.DAL
 
         public int AddQRCode(int AdminId, int TableNo, string Size)
         {
-            string logRefNo = RandomString(10);
             using (velrotodbEntities context = new velrotodbEntities())
             {
                 if (!context.tbl_FN_AdminLogin.Any(a => a.Id == AdminId))
